@@ -1,0 +1,5 @@
+// What a collectable mineral gives: MaterialController implements it.
+public interface IMaterail
+{
+    int Value { get; }
+}
