@@ -38,8 +38,8 @@ public class GameGUI : MonoBehaviour
 
     void Update()
     {
-        // lastUpdate is never assigned, so after the first 0.2 seconds this refreshes every frame.
-        if(Time.time - lastUpdate > 0.2) UpdateStats();
+        // The readout is rebuilt at most every 0.2 seconds.
+        if(Time.time - lastUpdate > 0.2) { lastUpdate = Time.time; UpdateStats(); }
     }
 
     public void UpdateStats()
