@@ -176,7 +176,7 @@ public class Jobs : Play
         Run("click SellHydrogen");
         Assert.Equal(4, Me.HydrogenCount);
         // Selling what is not held changes nothing.
-        Run("click SellAllHydrogen", "click SellIron", "wait 0.3");
+        Run("click SellAllHydrogen", "click SellHydrogen", "wait 0.3");
         Assert.Equal("0", Text("HydrogenAmount"));
         Assert.Equal("1c", Text("HydrogenCost"));
         Assert.Equal("5c", Text("SellCredits"));
