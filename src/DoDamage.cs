@@ -32,6 +32,7 @@ public class DoDamage : MonoBehaviour {
 	IEnumerator DamageCoroutine(){
 		if(currentController != null)currentController.Health-=Damage;
 		yield return new WaitForSeconds(DamageDelay);
+		currentController = null;
 		_canDamage = true;
 	}
 

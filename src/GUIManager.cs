@@ -113,12 +113,11 @@ public class GUIManager : MonoBehaviour {
     }
 
     void Update() {
-        // The blend factor grows with Time.time and reaches 1 after 1/speed seconds (5 seconds at
-        // 0.2), after which the camera snaps straight to the target.
-        guiCamera.transform.position = Vector3.Lerp(guiCamera.transform.position, targetCamera.transform.position, speed * Time.time);
-        guiCamera.transform.localScale = Vector3.Lerp(guiCamera.transform.localScale, targetCamera.transform.localScale, speed * Time.time);
-        guiCamera.transform.rotation = Quaternion.Slerp(guiCamera.transform.rotation, targetCamera.transform.rotation, speed * Time.time);
-        guiCamera.orthographicSize = Mathf.Lerp(guiCamera.orthographicSize, targetCamera.orthographicSize, speed * Time.time);
+        // A share of the remaining way each frame, scaled by the frame's time, so every switch glides.
+        guiCamera.transform.position = Vector3.Lerp(guiCamera.transform.position, targetCamera.transform.position, speed * Time.deltaTime);
+        guiCamera.transform.localScale = Vector3.Lerp(guiCamera.transform.localScale, targetCamera.transform.localScale, speed * Time.deltaTime);
+        guiCamera.transform.rotation = Quaternion.Slerp(guiCamera.transform.rotation, targetCamera.transform.rotation, speed * Time.deltaTime);
+        guiCamera.orthographicSize = Mathf.Lerp(guiCamera.orthographicSize, targetCamera.orthographicSize, speed * Time.deltaTime);
     }
 
     void StartAllCameras() {

@@ -48,8 +48,11 @@ public class Jobs : Play
     public void PhoneScreens()
     {
         var home = Gui.targetCamera;
-        Run("click Scan", "wait 5");
+        Run("wait 6", "click Scan");
         Assert.Equal("ClientCamera", Gui.targetCamera.name);
+        // Long after the start, a switch still glides.
+        Assert.True(Vector3.Distance(At("GUICamera"), Gui.targetCamera.transform.position) > 1);
+        Run("wait 35");
         Near(At("GUICamera"), Gui.targetCamera.transform.position);
         Run("click Home");
         Assert.Equal(home, Gui.targetCamera);
@@ -191,6 +194,13 @@ public class Jobs : Play
         Assert.Equal(90, Me.ship.Health);
         Run("wait 1");
         Assert.Equal(80, Me.ship.Health);
+        // Once the delay is over, contact hurts that ship again.
+        var ship = Get("Ship1");
+        (ship.rigidbody.velocity, ship.transform.position) = (Vector3.zero, new Vector3(0, 0, 20));
+        Run("wait 1.2");
+        ship.transform.position = new Vector3(0, 0, -11);
+        Run("wait 0.02");
+        Assert.Equal(70, Me.ship.Health);
     }
 
     [Fact]
